@@ -1249,7 +1249,7 @@ namespace Rentafen
 						buttonReset.Enabled = false;
 						buttonZoomIn.Enabled = false;
 						buttonZoomOut.Enabled = false;
-						picture.SelectPicture(pathPictures + "\\" + contact.Picture);
+						picture.SelectPicture(Path.Combine(pathPictures, contact.Picture));
 					}
 				}
 			} else {

@@ -132,8 +132,8 @@ namespace Rentafen
 		}
 
 		/// <summary>
-		/// Checks only the part after the last backslash, so "C:\pics\a?b" fails on the '?'. An
-		/// empty path or one ending in a backslash returns false.
+		/// Checks only the part after the last directory separator, so "C:\pics\a?b" fails on the
+		/// '?'. An empty path or one ending in a separator returns false.
 		/// </summary>
 		private bool TestFilename(string path)
 		{
@@ -141,7 +141,7 @@ namespace Rentafen
 
 			if (path.Length > 0)
 			{
-				int index = path.LastIndexOf('\\');
+				int index = path.LastIndexOf(System.IO.Path.DirectorySeparatorChar);
 				if (index != -1) path = path.Remove(0, index + 1);
 				if (path.Length > 0)
 				{

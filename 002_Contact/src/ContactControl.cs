@@ -893,11 +893,11 @@ namespace Contact
                         // checked on every paint, so path changes apply on the next paint.
                         if (System.IO.File.Exists(this.pathPhotos + "\\" + contact.Picture))
                         {
-                                img = System.Drawing.Image.FromFile(this.pathPhotos + "\\" + contact.Picture);
+                                img = System.Drawing.Image.FromFile(System.IO.Path.Combine(this.pathPhotos, contact.Picture));
                         }
                         else if (System.IO.File.Exists(this.pathPictures + "\\" + contact.Picture))
                         {
-                                img = System.Drawing.Image.FromFile(this.pathPictures + "\\" + contact.Picture);
+                                img = System.Drawing.Image.FromFile(System.IO.Path.Combine(this.pathPictures, contact.Picture));
                         }
 
                         if (img != null)

@@ -467,9 +467,9 @@ namespace Photo
             }
             if (!errorWhenSave)
             {
-                if (workDir.Length > 0 && workDir[workDir.Length - 1] != '\\')
+                if (workDir.Length > 0 && workDir[workDir.Length - 1] != Path.DirectorySeparatorChar)
                 {
-                    workDir += '\\';
+                    workDir += Path.DirectorySeparatorChar;
                 }
 
                 // The clock is read again until the name is not taken, so two saves within the
