@@ -1,0 +1,240 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Contact;
+using Microsoft.Win32;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Rentafen.Tests
+{
+    /// <summary>
+    /// Gives each test its own Database, Photos and Pictures folders and its own registry keys,
+    /// and puts back what was there before. Dialogs are answered from a timer.
+    /// </summary>
+    public abstract class ProgramTest : IDisposable
+    {
+        const string KeyPath = @"SOFTWARE\Seldaren\Rentafen";
+        protected readonly string Folder = Path.Combine(Path.GetTempPath(), "rentafen-test-" + Guid.NewGuid().ToString("N"));
+        readonly Dictionary<RegistryKey, Dictionary<string, object>> saved = new Dictionary<RegistryKey, Dictionary<string, object>>();
+
+        protected string Database { get { return Path.Combine(Folder, "Database"); } }
+        protected string Photos { get { return Path.Combine(Folder, "Photos"); } }
+        protected string Pictures { get { return Path.Combine(Folder, "Pictures"); } }
+
+        protected ProgramTest()
+        {
+            Directory.CreateDirectory(Database);
+            Directory.CreateDirectory(Photos);
+            Directory.CreateDirectory(Pictures);
+            foreach (string file in Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Pictures")))
+                File.Copy(file, Path.Combine(Pictures, Path.GetFileName(file)));
+            foreach (RegistryKey root in new[] { Registry.CurrentUser, Registry.LocalMachine })
+            {
+                using (RegistryKey key = root.OpenSubKey(KeyPath))
+                {
+                    if (key != null)
+                        saved[root] = key.GetValueNames().ToDictionary(n => n, n => key.GetValue(n));
+                }
+                root.DeleteSubKeyTree(KeyPath, false);
+            }
+            SetSetting("database", Database);
+            SetSetting("photos", Photos);
+            SetSetting("pictures", Pictures);
+        }
+
+        public void Dispose()
+        {
+            foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
+                form.Dispose();
+            foreach (RegistryKey root in new[] { Registry.CurrentUser, Registry.LocalMachine })
+            {
+                root.DeleteSubKeyTree(KeyPath, false);
+                if (saved.ContainsKey(root))
+                {
+                    using (RegistryKey key = root.CreateSubKey(KeyPath))
+                        foreach (KeyValuePair<string, object> value in saved[root])
+                            key.SetValue(value.Key, value.Value);
+                }
+            }
+            Directory.Delete(Folder, true);
+        }
+
+        protected static void SetSetting(string name, object value)
+        {
+            using (RegistryKey key = Registry.CurrentUser.CreateSubKey(KeyPath))
+                key.SetValue(name, value);
+        }
+
+        protected static object GetSetting(string name)
+        {
+            using (RegistryKey key = Registry.CurrentUser.OpenSubKey(KeyPath))
+                return key.GetValue(name);
+        }
+
+        protected static object Get(object target, string name)
+        {
+            for (Type type = target.GetType(); type != null; type = type.BaseType)
+            {
+                FieldInfo field = type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+                if (field != null)
+                    return field.GetValue(target);
+            }
+            throw new MissingFieldException(target.GetType().Name, name);
+        }
+
+        protected static T Get<T>(object target, string name)
+        {
+            return (T)Get(target, name);
+        }
+
+        protected static object Call(object target, string name, params object[] args)
+        {
+            try
+            {
+                return target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public)
+                    .First(m => m.Name == name && m.GetParameters().Length == args.Length).Invoke(target, args);
+            }
+            catch (TargetInvocationException e)
+            {
+                throw e.InnerException;
+            }
+        }
+
+        /// <summary>
+        /// Calls a handler that takes (sender, EventArgs)
+        /// </summary>
+        protected static void Click(object target, string handler, object sender = null)
+        {
+            Call(target, handler, sender, EventArgs.Empty);
+        }
+
+        protected static ContactInfo NewInfo(string first, string last, bool male = true, string email = "", string phone = "", string address = "", string picture = "")
+        {
+            ContactInfo info = new ContactInfo();
+            info.FirstName = first;
+            info.LastName = last;
+            info.Male = male;
+            info.Email = email;
+            info.Phone = phone;
+            info.Address = address;
+            info.Picture = picture;
+            info.Hash = Guid.NewGuid().ToString("N");
+            return info;
+        }
+
+        protected void SaveDatabase(params ContactInfo[] contacts)
+        {
+            ContactManager manager = new ContactManager();
+            manager.WorkDirectory = Database;
+            List<ContactInfo> list = contacts.ToList();
+            Assert.True(manager.Save(ref list));
+        }
+
+        protected List<ContactInfo> LoadDatabase()
+        {
+            ContactManager manager = new ContactManager();
+            manager.WorkDirectory = Database;
+            List<ContactInfo> contacts = new List<ContactInfo>();
+            List<uint> ids = new List<uint>();
+            Dictionary<string, uint> hashes = new Dictionary<string, uint>();
+            License license = null;
+            manager.Load(ref contacts, ref ids, ref hashes, ref license);
+            return contacts;
+        }
+
+        protected static string MakePicture(string path, int width, int height, Color color)
+        {
+            using (Bitmap bitmap = new Bitmap(width, height))
+            {
+                using (Graphics grx = Graphics.FromImage(bitmap))
+                    grx.Clear(color);
+                bitmap.Save(path, System.Drawing.Imaging.ImageFormat.Png);
+            }
+            return path;
+        }
+
+        protected Form1 Start(params string[] args)
+        {
+            Form1 form = new Form1();
+            form.Arguments = (args.Length > 0) ? args.ToList() : null;
+            form.Show();
+            Application.DoEvents();
+            return form;
+        }
+
+        protected static ListView List(Form1 form)
+        {
+            return Get<ListView>(form, "listContacts");
+        }
+
+        protected static void Select(Form1 form, int index)
+        {
+            List(form).Items[index].Selected = true;
+            Application.DoEvents();
+        }
+
+        protected static T Shown<T>() where T : Form
+        {
+            return Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible);
+        }
+
+        protected static Form ShownMessageBox()
+        {
+            return Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.GetType().Name == "MessageBoxForm");
+        }
+
+        /// <summary>
+        /// Runs the steps in turn from a timer while the caller opens a modal dialog; a step
+        /// returns false while its dialog is not shown yet. After ten seconds the open dialogs
+        /// are closed. The returned function tells whether every step ran.
+        /// </summary>
+        protected static Func<bool> Answer(params Func<bool>[] steps)
+        {
+            int next = 0;
+            int ticks = 0;
+            Timer timer = new Timer();
+            timer.Interval = 50;
+            timer.Tick += delegate
+            {
+                if (next < steps.Length)
+                {
+                    Func<bool> step = steps[next++];
+                    if (!step())
+                        next--;
+                }
+                if (next >= steps.Length)
+                    timer.Stop();
+                else if (++ticks > 200)
+                {
+                    timer.Stop();
+                    foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+                        form.Close();
+                }
+            };
+            timer.Start();
+            return () => next >= steps.Length;
+        }
+
+        /// <summary>
+        /// Types a path into Mono's file dialog and presses its Open or Save button
+        /// </summary>
+        protected static Func<bool> ChooseFile(FileDialog dialog, string path)
+        {
+            return () =>
+            {
+                Form form = Get<Form>(dialog, "form");
+                if (form == null || !form.Visible)
+                    return false;
+                Get<ComboBox>(dialog, "fileNameComboBox").Text = path;
+                Get<Button>(dialog, "openSaveButton").PerformClick();
+                return true;
+            };
+        }
+    }
+}
