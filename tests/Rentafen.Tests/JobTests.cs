@@ -283,7 +283,7 @@ namespace Rentafen.Tests
             Assert.True(File.Exists(Path.Combine(Photos, "p.jpg")));
 
             Call(form, "Import", Path.Combine(Folder, "in.bsk"));
-            Assert.Single(LoadDatabase());
+            Assert.Equal(1, List(form).Items.Count);
         }
 
         [Fact]

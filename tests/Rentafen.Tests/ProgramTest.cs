@@ -21,6 +21,7 @@ namespace Rentafen.Tests
     {
         const string KeyPath = @"SOFTWARE\Seldaren\Rentafen";
         protected readonly string Folder = Path.Combine(Path.GetTempPath(), "rentafen-test-" + Guid.NewGuid().ToString("N"));
+        readonly List<Timer> timers = new List<Timer>();
         readonly Dictionary<RegistryKey, Dictionary<string, object>> saved = new Dictionary<RegistryKey, Dictionary<string, object>>();
 
         protected string Database { get { return Path.Combine(Folder, "Database"); } }
@@ -50,6 +51,8 @@ namespace Rentafen.Tests
 
         public void Dispose()
         {
+            foreach (Timer timer in timers)
+                timer.Dispose();
             foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
                 form.Dispose();
             foreach (RegistryKey root in new[] { Registry.CurrentUser, Registry.LocalMachine })
@@ -191,14 +194,16 @@ namespace Rentafen.Tests
 
         /// <summary>
         /// Runs the steps in turn from a timer while the caller opens a modal dialog; a step
-        /// returns false while its dialog is not shown yet. After ten seconds the open dialogs
-        /// are closed. The returned function tells whether every step ran.
+        /// returns false while its dialog is not shown yet. After ten seconds every modal dialog
+        /// is closed, until the returned function stops the timer; it tells whether every step
+        /// ran in time.
         /// </summary>
-        protected static Func<bool> Answer(params Func<bool>[] steps)
+        protected Func<bool> Answer(params Func<bool>[] steps)
         {
             int next = 0;
             int ticks = 0;
             Timer timer = new Timer();
+            timers.Add(timer);
             timer.Interval = 50;
             timer.Tick += delegate
             {
@@ -208,17 +213,18 @@ namespace Rentafen.Tests
                     if (!step())
                         next--;
                 }
-                if (next >= steps.Length)
-                    timer.Stop();
-                else if (++ticks > 200)
+                if (++ticks > 200)
                 {
-                    timer.Stop();
                     foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
                         form.Close();
                 }
             };
             timer.Start();
-            return () => next >= steps.Length;
+            return () =>
+            {
+                timer.Stop();
+                return next >= steps.Length && ticks <= 200;
+            };
         }
 
         /// <summary>
