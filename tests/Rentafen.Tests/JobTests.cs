@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using Contact;
 using Xunit;
@@ -35,6 +37,27 @@ namespace Rentafen.Tests
             form.Close();
             Assert.Equal(250, GetSetting("splitter"));
             Assert.Equal("False", GetSetting("maximized"));
+        }
+
+        [Fact]
+        public void J1_ASecondStartExitsAtOnce()
+        {
+            ProcessStartInfo start = new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Rentafen.exe") + "\"");
+            start.UseShellExecute = false;
+            using (Process first = Process.Start(start))
+            {
+                Thread.Sleep(3000);
+                using (Process second = Process.Start(start))
+                {
+                    bool exited = second.WaitForExit(10000);
+                    bool running = !first.HasExited;
+                    foreach (Process process in new[] { first, second })
+                        if (!process.HasExited)
+                            process.Kill();
+                    Assert.True(exited);
+                    Assert.True(running);
+                }
+            }
         }
 
         [Fact]
