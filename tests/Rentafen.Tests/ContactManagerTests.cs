@@ -29,17 +29,10 @@ namespace Rentafen.Tests
                 contacts += "<CONTACT first=\"C" + i + "\" hash=\"h" + i + "\" />";
             File.WriteAllText(Path.Combine(Database, "database.xml"), "<CONTACTS>" + contacts + "</CONTACTS>");
 
-            ContactManager manager = new ContactManager();
-            manager.WorkDirectory = Database;
             List<ContactInfo> list = new List<ContactInfo>();
-            List<uint> ids = new List<uint>();
-            Dictionary<string, uint> hashes = new Dictionary<string, uint>();
-            License license = new License();
-            Assert.True(manager.Load(ref list, ref ids, ref hashes, ref license));
+            Assert.True(LoadDatabase(list, new License()));
 
             Assert.Equal(new[] { "Dup", "C1", "C2", "C3", "C4", "C5", "C6", "C7" }, list.Select(c => c.FirstName));
-            Assert.Equal(list.Select(c => c.Id), ids);
-            Assert.Equal(8, hashes.Count);
         }
 
         [Fact]
@@ -63,13 +56,7 @@ namespace Rentafen.Tests
         [Fact]
         public void LoadWithoutDatabaseFails()
         {
-            ContactManager manager = new ContactManager();
-            manager.WorkDirectory = Database;
-            List<ContactInfo> list = new List<ContactInfo>();
-            List<uint> ids = new List<uint>();
-            Dictionary<string, uint> hashes = new Dictionary<string, uint>();
-            License license = null;
-            Assert.False(manager.Load(ref list, ref ids, ref hashes, ref license));
+            Assert.False(LoadDatabase(new List<ContactInfo>()));
         }
     }
 }

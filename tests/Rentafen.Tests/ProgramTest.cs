@@ -139,15 +139,19 @@ namespace Rentafen.Tests
             Assert.True(manager.Save(ref list));
         }
 
-        protected List<ContactInfo> LoadDatabase()
+        protected bool LoadDatabase(List<ContactInfo> contacts, License license = null)
         {
             ContactManager manager = new ContactManager();
             manager.WorkDirectory = Database;
-            List<ContactInfo> contacts = new List<ContactInfo>();
             List<uint> ids = new List<uint>();
             Dictionary<string, uint> hashes = new Dictionary<string, uint>();
-            License license = null;
-            manager.Load(ref contacts, ref ids, ref hashes, ref license);
+            return manager.Load(ref contacts, ref ids, ref hashes, ref license);
+        }
+
+        protected List<ContactInfo> LoadDatabase()
+        {
+            List<ContactInfo> contacts = new List<ContactInfo>();
+            LoadDatabase(contacts);
             return contacts;
         }
 
