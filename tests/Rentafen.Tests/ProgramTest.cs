@@ -64,6 +64,8 @@ namespace Rentafen.Tests
                         foreach (KeyValuePair<string, object> value in saved[root])
                             key.SetValue(value.Key, value.Value);
                 }
+                else if (root.OpenSubKey(@"SOFTWARE\Seldaren")?.SubKeyCount == 0)
+                    root.DeleteSubKey(@"SOFTWARE\Seldaren");
             }
             Directory.Delete(Folder, true);
         }
