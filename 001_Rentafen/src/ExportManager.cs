@@ -385,6 +385,7 @@ namespace Rentafen
                 catch (Exception e) 
                 { 
                     string msg = e.Message; 
+                    MessageBox.Show(msg, "Rentafen", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
             }
         }

@@ -97,7 +97,7 @@ namespace Rentafen
 			this.listBoxContacts.Size = new System.Drawing.Size(362, 139);
 			this.listBoxContacts.TabIndex = 2;
 			this.listBoxContacts.Visible = false;
-			this.listBoxContacts.SelectedValueChanged += new System.EventHandler(this.OnSelectedContactChange);
+			this.listBoxContacts.ItemCheck += new System.Windows.Forms.ItemCheckEventHandler(this.OnSelectedContactChange);
 			// 
 			// listBoxFormats
 			// 

@@ -334,7 +334,12 @@ namespace Rentafen
         /// <param name="e">Arguments</param>
         private void OnSelectedContactChange(object sender, EventArgs e)
         {
-            buttonNext.Enabled = (listBoxContacts.CheckedItems.Count > 0);
+            int count = listBoxContacts.CheckedItems.Count;
+            // ItemCheck is raised before the check applies, so the new state is counted here.
+            ItemCheckEventArgs check = e as ItemCheckEventArgs;
+            if (check != null)
+                count += (check.NewValue == CheckState.Checked ? 1 : 0) - (check.CurrentValue == CheckState.Checked ? 1 : 0);
+            buttonNext.Enabled = (count > 0);
         }
     }
 }

@@ -320,7 +320,6 @@ namespace Rentafen
             {
                 ContactInfo edited = null;
                 dialog.GetContactInfo(ref edited);
-                edited.Id = info.Id;
                 contacts[contacts.IndexOf(info)] = edited;
                 dictionary.Remove(info.Hash);
                 dictionary[edited.Hash] = edited.Id;

@@ -979,7 +979,10 @@ namespace Rentafen
 			string c = "", val = "";
 			//
 			ok = true;
+			// An edited contact keeps its Id; a new one starts at 0.
+			uint id = (contact != null) ? contact.Id : 0;
 			contact = new ContactInfo();
+			contact.Id = id;
 			//
 			contact.FirstName = textFirst.Text;
 			contact.MiddleName = textMiddle.Text;
@@ -1201,6 +1204,7 @@ namespace Rentafen
 					// buttons in line with the refilled lists.
 					OnEmailChange(null, null);
 					OnSelectedEmailChange(null, null);
+					textNewEmail.Enabled = (this.listEmails.Items.Count < 6);
 					//
 					string numbers = contact.Phone;
 					string[] listNumbers = numbers.Split('|');
@@ -1212,6 +1216,7 @@ namespace Rentafen
 					}
 					OnNumberChange(null, null);
 					OnSelectedNumberChange(null, null);
+					textNewNumber.Enabled = (this.listNumbers.Items.Count < 6);
 					//
 					textAddress.Text = contact.Address;
 					textNote.Text = contact.Note;

@@ -244,7 +244,7 @@ namespace Rentafen
 			Contact.ContactInfo info = new Contact.ContactInfo();
 			contact.GetContactInfo(ref info);
 			string tm = info.FirstName + " " + info.LastName;
-			if (tm.Length > 0)
+			if (tm.Trim().Length > 0)
 				dialogFileSave.FileName = tm;
 			else
 				dialogFileSave.FileName = "picture";
@@ -290,6 +290,12 @@ namespace Rentafen
 						}
 						catch (Exception)
 						{
+							// A failed save keeps the dialog open and the previous settings.
+							if (russian)
+								MessageBox.Show("Не удалось сохранить файл", "Rentafen", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+							else
+								MessageBox.Show("The file could not be saved", "Rentafen", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+							return;
 						}
 						directory = System.IO.Path.GetDirectoryName(dialogFileSave.FileName);
 						details = trackQuality.Value;

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
@@ -35,6 +36,12 @@ namespace Rentafen.Tests
             Assert.Equal(new object[] { "Ann", false, "a@x|", "Main St", "Friend", info.Hash, "Birthday", "May 1" },
                 new object[] { read.FirstName, read.Male, read.Email, read.Address, read.Note, read.Hash, name, value });
             Assert.Equal(photo, File.ReadAllBytes(Path.Combine(other, "p.jpg")));
+
+            export.Filepath = Path.Combine(Folder, "Missing", "out.bsk");
+            Func<bool> done = Answer(CloseMessageBox());
+            export.Export(ref contacts);
+            Assert.True(done());
+            Assert.Equal("Rentafen", Message);
         }
 
         [Fact]

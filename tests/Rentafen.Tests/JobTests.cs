@@ -138,7 +138,7 @@ namespace Rentafen.Tests
         [Fact]
         public void J5_EditReplacesTheContact()
         {
-            SaveDatabase(NewInfo("Ann", "Lee", false, "", "", "", "picture2.png"));
+            SaveDatabase(NewInfo("Bob", "Moe"), NewInfo("Ann", "Lee", false, "", "", "", "picture2.png"));
             Form1 form = Start();
             Select(form, 0);
             string first = null;
@@ -156,7 +156,8 @@ namespace Rentafen.Tests
             Assert.True(done());
 
             Assert.Equal("Ann", first);
-            ContactInfo info = LoadDatabase().Single();
+            Assert.Equal(1u, Get<List<ContactInfo>>(form, "contacts").Single(c => c.LastName == "Smith").Id);
+            ContactInfo info = LoadDatabase().Single(c => c.FirstName == "Ann");
             Assert.Equal("Smith", info.LastName);
             Assert.Equal("picture2.png", info.Picture);
             Assert.False(info.Male);
@@ -253,6 +254,23 @@ namespace Rentafen.Tests
                 Color pixel = bitmap.GetPixel(100, 100);
                 Assert.True(pixel.R == pixel.G && pixel.G == pixel.B);
             }
+
+            Directory.CreateDirectory(Path.Combine(Folder, "Cards", "taken.png"));
+            done = Answer(() =>
+            {
+                dialog = Shown<SavePicture>();
+                if (dialog == null)
+                    return false;
+                dialog.BeginInvoke(new Action(Get<Button>(dialog, "buttonSave").PerformClick));
+                return true;
+            }, () => dialog != null && ChooseFile(Get<SaveFileDialog>(dialog, "dialogFileSave"), Path.Combine(Folder, "Cards", "taken"))(), CloseMessageBox(), () =>
+            {
+                dialog.Close();
+                return true;
+            });
+            Click(form, "OnSavePicture");
+            Assert.True(done());
+            Assert.Equal("Rentafen", Message);
             form.Close();
             Assert.Equal("0", GetSetting("fileformat"));
             Assert.Equal("0", GetSetting("details"));
@@ -275,8 +293,12 @@ namespace Rentafen.Tests
                 Button next = Get<Button>(wizard, "buttonNext");
                 next.PerformClick();
                 nextWithNone = next.Enabled;
-                Get<CheckedListBox>(wizard, "listBoxContacts").SetItemChecked(1, true);
-                Click(wizard, "OnSelectedContactChange");
+                CheckedListBox list = Get<CheckedListBox>(wizard, "listBoxContacts");
+                list.SetItemChecked(0, true);
+                list.SetItemChecked(0, false);
+                nextWithNone |= next.Enabled;
+                list.SetItemChecked(1, true);
+                Get<SaveFileDialog>(wizard, "dialogSave").InitialDirectory = Folder;
                 wizard.BeginInvoke(new Action(next.PerformClick));
                 return true;
             }, () => wizard != null && ChooseFile(Get<SaveFileDialog>(wizard, "dialogSave"), file)());

@@ -45,19 +45,10 @@ namespace Rentafen.Tests
         {
             NewContact dialog = Open();
             Get<TextBox>(dialog, "textMiddle").Text = "Quincy";
-            string message = null;
-            Func<bool> done = Answer(() =>
-            {
-                Form box = ShownMessageBox();
-                if (box == null)
-                    return false;
-                message = box.Text;
-                box.Close();
-                return true;
-            });
+            Func<bool> done = Answer(CloseMessageBox());
             Click(dialog, "OnAddClick");
             Assert.True(done());
-            Assert.Equal("Rentafen", message);
+            Assert.Equal("Rentafen", Message);
             Assert.Equal(DialogResult.None, dialog.DialogResult);
         }
 
@@ -99,6 +90,8 @@ namespace Rentafen.Tests
             NewContact edit = Open(info);
             Assert.Equal(6, Get<CheckedListBox>(edit, "listEmails").Items.Count);
             Assert.Equal(6, Get<CheckedListBox>(edit, "listNumbers").Items.Count);
+            Assert.False(Get<TextBox>(edit, "textNewEmail").Enabled);
+            Assert.False(Get<TextBox>(edit, "textNewNumber").Enabled);
         }
 
         [Fact]

@@ -153,7 +153,7 @@ namespace Rentafen.Tests
         protected List<ContactInfo> LoadDatabase()
         {
             List<ContactInfo> contacts = new List<ContactInfo>();
-            LoadDatabase(contacts);
+            LoadDatabase(contacts, new License());
             return contacts;
         }
 
@@ -196,6 +196,27 @@ namespace Rentafen.Tests
         protected static Form ShownMessageBox()
         {
             return Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.GetType().Name == "MessageBoxForm");
+        }
+
+        /// <summary>
+        /// The title of the last message box closed by CloseMessageBox
+        /// </summary>
+        protected string Message;
+
+        /// <summary>
+        /// A step for Answer: closes the message box once it is shown
+        /// </summary>
+        protected Func<bool> CloseMessageBox()
+        {
+            return () =>
+            {
+                Form box = ShownMessageBox();
+                if (box == null)
+                    return false;
+                Message = box.Text;
+                box.Close();
+                return true;
+            };
         }
 
         /// <summary>
