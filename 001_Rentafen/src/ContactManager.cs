@@ -58,9 +58,10 @@ namespace Rentafen
             else
                 fullname = filename;
 
+            XmlTextReader xmlReader = null;
             try
             {
-                XmlTextReader xmlReader = new XmlTextReader(fullname);
+                xmlReader = new XmlTextReader(fullname);
                 xmlReader.XmlResolver = null;
 
                 contacts.Clear();
@@ -169,6 +170,8 @@ namespace Rentafen
             }
             catch (Exception)
             {
+                if (xmlReader != null)
+                    xmlReader.Close();
             }
 
             return ret;

@@ -70,12 +70,21 @@ namespace Rentafen
                             if (temp.Length < 100)
                                 Array.Resize(ref temp, 100);
                             int count;
-                            while ((count = stream.Read(temp, readed, 100)) != 0)
+                            try
                             {
-                                readed += count;
-                                total += count;
-                                if (temp.Length - readed < 100)
-                                    Array.Resize(ref temp, temp.Length * 2);
+                                while ((count = stream.Read(temp, readed, 100)) != 0)
+                                {
+                                    readed += count;
+                                    total += count;
+                                    if (temp.Length - readed < 100)
+                                        Array.Resize(ref temp, temp.Length * 2);
+                                }
+                            }
+                            catch (Exception e)
+                            {
+                                // A file that is not an export imports nothing.
+                                MessageBox.Show(e.Message, "Rentafen", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                                total = 0;
                             }
 
                             // write to file
@@ -97,12 +106,15 @@ namespace Rentafen
                     file.Close();
                 }
             }
+            try { File.Delete(tempPath); }
+            catch (Exception e) { string s = e.Message; }
             return(list);
         }
 
         private List<ContactInfo> ParseImportFile(string filepath)
         {
             List<ContactInfo> list = new List<ContactInfo>();
+            XmlReader xReader = null;
             if (File.Exists(filepath))
             {
                 try
@@ -112,7 +124,7 @@ namespace Rentafen
                     settings.IgnoreProcessingInstructions = true;
                     settings.IgnoreWhitespace = true;
 
-                    XmlReader xReader = XmlReader.Create(filepath, settings);
+                    xReader = XmlReader.Create(filepath, settings);
                     while (xReader.Read())
                     {
                         if (xReader.NodeType == XmlNodeType.Element && 
@@ -209,7 +221,12 @@ namespace Rentafen
                     }
                     xReader.Close();
                 }
-                catch (Exception e) { string msg = e.Message; }
+                catch (Exception e)
+                {
+                    string msg = e.Message;
+                    if (xReader != null)
+                        xReader.Close();
+                }
             }
             return(list);
         }
@@ -388,6 +405,8 @@ namespace Rentafen
                     MessageBox.Show(msg, "Rentafen", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
             }
+            try { File.Delete(tempPath); }
+            catch (Exception e) { string s = e.Message; }
         }
 
         private byte[] GetFileData(string filepath)

@@ -329,6 +329,12 @@ namespace Rentafen.Tests
 
             Call(form, "Import", Path.Combine(Folder, "in.bsk"));
             Assert.Equal(1, List(form).Items.Count);
+
+            File.WriteAllText(Path.Combine(Folder, "text.bsk"), "Not an export");
+            Func<bool> done = Answer(CloseMessageBox());
+            Call(form, "Import", Path.Combine(Folder, "text.bsk"));
+            Assert.True(done());
+            Assert.Equal(1, List(form).Items.Count);
         }
 
         [Fact]
