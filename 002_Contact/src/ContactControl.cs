@@ -295,6 +295,7 @@ namespace Contact
         	Size size = new Size();
 
         	Image image = null;
+        	RenderDetails previous = this.renderDetails;
 
         	this.Invalidate();
 
@@ -345,10 +346,10 @@ namespace Contact
                                 
                                 grx.Dispose();
 
-                                this.renderDetails = RenderDetails.High;
+                                this.renderDetails = previous;
 
                                 // Greyscale conversion applies only to Low. It uses the argument,
-                                // because renderDetails has already been overwritten above.
+                                // because renderDetails has already been restored above.
                                 if (details == RenderDetails.Low)
                                 {
                                         ImageToBlackWhite(ref image);
@@ -356,6 +357,7 @@ namespace Contact
                         }
                         catch (System.Exception)
                         {
+                                this.renderDetails = previous;
                         }
                 }
 
@@ -859,6 +861,11 @@ namespace Contact
                         grx.FillRectangle(brsBkgr, new Rectangle(marginSize + borderSize + 15,marginSize + borderSize, drawRect.Width - (marginSize * 2 + borderSize * 2 + 30), drawRect.Height - (marginSize * 2 + borderSize * 2)));
                         grx.FillRectangle(brsBkgr, new Rectangle(marginSize + borderSize, marginSize + borderSize + 15, drawRect.Width - (marginSize * 2 + borderSize * 2), drawRect.Height - (marginSize * 2 + borderSize * 2 + 30)));
 
+                        brsRect.Dispose();
+                        brsBkgr.Dispose();
+                        brsInnerLight.Dispose();
+                        brsInnerDark.Dispose();
+
                         // Theme:
                         if (this.renderDetails == RenderDetails.High && this.contact != null)
                         {
@@ -905,6 +912,7 @@ namespace Contact
                                 // The photo is drawn at its own size, 8 px inside the frame: 38,
                                 // 38 against 30, 30 with the current margins.
                                 grx.DrawImage(img, new Point(marginSize + borderSize + 23, marginSize + borderSize + 23));
+                                img.Dispose();
                         }
                 }
         }

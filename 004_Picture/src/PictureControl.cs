@@ -117,6 +117,8 @@ namespace Picture
         {
             string type = "";
 
+            foreach (PictureInfo loaded in pictures)
+                loaded.Image.Dispose();
             pictures.Clear();
             
             if (Directory.Exists(workDirectory))
@@ -261,6 +263,7 @@ namespace Picture
                 SolidBrush brush = new SolidBrush(Color.FromArgb(255, 127, 127, 127));
 
                 grx.FillRectangle(brush, ClientRectangle);
+                brush.Dispose();
             }
         }
 
@@ -271,6 +274,7 @@ namespace Picture
                 Pen pen = new Pen(Color.Black, 2);
 
                 grx.DrawRectangle(pen, ClientRectangle);
+                pen.Dispose();
             }
         }
 
@@ -311,6 +315,8 @@ namespace Picture
                 grx.FillRectangle(brush, bottomRect);
 
                 grx.DrawRectangle(pen, centerRect);
+                pen.Dispose();
+                brush.Dispose();
 			
 				// The notice appears only for an empty gallery, in the language chosen by Russian
 				// at paint time.
@@ -328,6 +334,9 @@ namespace Picture
                 	{
                 		grx.DrawString("The gallery is empty", font, textBrush, new PointF(10, 10));	
                 	}
+                	font.Dispose();
+                	fontFamily.Dispose();
+                	textBrush.Dispose();
 				}
             }
         }
@@ -435,6 +444,8 @@ namespace Picture
         {
             if (disposing) 
             {
+                foreach (PictureInfo loaded in pictures)
+                    loaded.Image.Dispose();
                 if (components != null)
                 {
                     components.Dispose();

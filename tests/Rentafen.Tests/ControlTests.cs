@@ -81,6 +81,11 @@ namespace Rentafen.Tests
             Assert.True(gallery.SelectPicture(Path.Combine(Pictures, names[1])));
             Assert.Equal(1, Get<int>(gallery, "selected"));
             Assert.False(gallery.SelectPicture(Path.Combine(Pictures, "small.png")));
+
+            object loaded = Get<System.Collections.IList>(gallery, "pictures")[0];
+            Image image = (Image)loaded.GetType().GetProperty("Image").GetValue(loaded);
+            gallery.WorkDirectory = Pictures;
+            Assert.Throws<System.ArgumentException>(() => image.Width);
         }
 
         ContactControl Card(ContactInfo info)
