@@ -131,12 +131,19 @@ namespace Photo
                 FileStream fs = new FileStream(filePath, FileMode.Open, FileAccess.Read);
                 if (fs != null)
                 {
-                    this.imageSource = Image.FromStream(fs);
+                    // An image reads from its stream as long as it lives, so it gets a copy in
+                    // memory and the file is closed before decoding.
+                    MemoryStream ms = new MemoryStream();
+                    fs.CopyTo(ms);
+                    fs.Close();
+                    Image image = Image.FromStream(ms);
+                    if (this.imageSource != null)
+                        this.imageSource.Dispose();
+                    this.imageSource = image;
                     // Centres the picture at its natural size whatever the current zoom; the zoom
                     // is left unchanged.
                     this.x = (Width - imageSource.Width) / 2;
                     this.y = (Height - imageSource.Height) / 2;
-                    fs.Close();
                 }
             }
             catch (Exception)
@@ -171,6 +178,7 @@ namespace Photo
             {
                 SolidBrush sb = new SolidBrush(Color.FromArgb(255, 127, 127, 127));
                 grx.FillRectangle(sb, ClientRectangle);
+                sb.Dispose();
             }
         }
 
@@ -180,6 +188,7 @@ namespace Photo
             {
                 Pen pen = new Pen(Color.Black, 2);
                 grx.DrawRectangle(pen, ClientRectangle);
+                pen.Dispose();
             }
         }
 
@@ -238,6 +247,8 @@ namespace Photo
                 grx.FillRectangle(sbMain, rcBottom);
 
                 grx.DrawRectangle(penMain, rcMain);
+                penMain.Dispose();
+                sbMain.Dispose();
             }        
         }
 
@@ -254,6 +265,9 @@ namespace Photo
 
                 grx.DrawString(sZoom, fontB, sbZoom,
                            new PointF(Width - 40, 10));
+                fontB.Dispose();
+                fmB.Dispose();
+                sbZoom.Dispose();
             }
 
         }
@@ -434,11 +448,18 @@ namespace Photo
                         filepath = GenerateFilepath();
                         if (filepath.Length > 0)
                         {
-                            bm.Save(filepath);
+                            bm.Save(filepath, System.Drawing.Imaging.ImageFormat.Jpeg);
                         }
                     }
                 }
+                else if (grxTemp != null)
+                    grxTemp.Dispose();
+                penMain.Dispose();
+                penEdge.Dispose();
+                sbBackground.Dispose();
+                bm.Dispose();
             }
+            bmTemp.Dispose();
             return (filepath);
         }
 

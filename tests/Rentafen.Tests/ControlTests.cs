@@ -52,13 +52,13 @@ namespace Rentafen.Tests
             photo.WorkDirectory = Path.Combine(Folder, "New");
             Assert.Equal("", photo.Save());
 
-            photo.OpenImage(MakePicture(Path.Combine(Folder, "big.png"), 300, 200, Color.Green));
+            photo.OpenImage(MakePicture(Path.Combine(Folder, "big.png"), 300, 200, Color.Black));
             string file = photo.Save();
             Assert.Equal(Path.Combine(Folder, "New"), Path.GetDirectoryName(file));
             using (Bitmap image = new Bitmap(file))
             {
                 Assert.Equal(new Size(100, 80), image.Size);
-                Assert.Equal(Color.Green.ToArgb(), image.GetPixel(50, 40).ToArgb());
+                Assert.Equal(Color.Black.ToArgb(), image.GetPixel(50, 40).ToArgb());
             }
         }
 
