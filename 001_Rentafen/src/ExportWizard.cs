@@ -308,7 +308,8 @@ namespace Rentafen
                 listBoxContacts.SetItemChecked(i, true);
             }
 
-            // SetItemChecked does not raise SelectedValueChanged, so Next is refreshed here.
+            // Each SetItemChecked raises ItemCheck, which already refreshes Next; this call refreshes
+            // it once more for the whole list.
             OnSelectedContactChange(null, null);
         }
 
