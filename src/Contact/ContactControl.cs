@@ -249,10 +249,10 @@ namespace Contact
 
                         if (selected != null)
                         {
-                                ret = (int)selected.Count;
+                                ret = selected.Count;
                         }
 
-                        return (int)ret;
+                        return ret;
                 }
         }
         
@@ -1136,28 +1136,28 @@ namespace Contact
                         {
                                 // With the current margins the name starts at (165, 95), to the
                                 // right of the photo frame.
-                                Point pointDate = new Point(marginSize + borderSize + 150, marginSize + borderSize + 80);
+                                Point pointName = new Point(marginSize + borderSize + 150, marginSize + borderSize + 80);
                                 Font fnt = new Font(fontFam, 16, FontStyle.Bold);
 
-                                grx.DrawString(name, fnt, brs, new PointF(pointDate.X, pointDate.Y));
+                                grx.DrawString(name, fnt, brs, new PointF(pointName.X, pointName.Y));
 
                                 SizeF size = grx.MeasureString(name, fnt);
-                                Rectangle rectDate = new Rectangle(pointDate.X, pointDate.Y, (int)size.Width, (int)size.Height);
-                                if (rectDate.X + rectDate.Width > sizeView.Width)
+                                Rectangle rectName = new Rectangle(pointName.X, pointName.Y, (int)size.Width, (int)size.Height);
+                                if (rectName.X + rectName.Width > sizeView.Width)
                                 {
-                                        sizeView.Width = rectDate.X + rectDate.Width;
+                                        sizeView.Width = rectName.X + rectName.Width;
                                 }
 
-                                if (rectDate.Y + rectDate.Height > sizeView.Height)
+                                if (rectName.Y + rectName.Height > sizeView.Height)
                                 {
-                                        sizeView.Height = rectDate.Y + rectDate.Height;
+                                        sizeView.Height = rectName.Y + rectName.Height;
                                 }
 
                                 // Gets an info about mouse coordinates
-                                rectDate.Inflate(2, 2);
+                                rectName.Inflate(selExtend, selExtend);
                                 // The name always gets Id 0. DrawInfo numbers the other items from
                                 // 1.
-                                Selection selection = new Selection(name, rectDate, Selection.Type.Name, 0);
+                                Selection selection = new Selection(name, rectName, Selection.Type.Name, 0);
                                 this.selections.Add(selection);
                         }
                 }
@@ -1219,24 +1219,24 @@ namespace Contact
                                         grx.DrawString(this.listEmails[i], fnt, brs, pos);
 
                                         SizeF size = grx.MeasureString(this.listEmails[i], fnt);
-                                        Rectangle rectName = new Rectangle(pos.X, pos.Y, (int)size.Width, (int)size.Height);
-                                        rectName.Inflate(2, 2);
-                                        if (rectName.X + rectName.Width > sizeView.Width)
+                                        Rectangle rectEmail = new Rectangle(pos.X, pos.Y, (int)size.Width, (int)size.Height);
+                                        rectEmail.Inflate(selExtend, selExtend);
+                                        if (rectEmail.X + rectEmail.Width > sizeView.Width)
                                         {
-                                                sizeView.Width = rectName.X + rectName.Width;
+                                                sizeView.Width = rectEmail.X + rectEmail.Width;
                                         }
 
-                                        if (rectName.Y + rectName.Height > sizeView.Height)
+                                        if (rectEmail.Y + rectEmail.Height > sizeView.Height)
                                         {
-                                                sizeView.Height = rectName.Y + rectName.Height;
+                                                sizeView.Height = rectEmail.Y + rectEmail.Height;
                                         }
 
                                         // Gets an info about mouse coordinates
-                                        Selection selection = new Selection(this.listEmails[i], rectName, Selection.Type.Email, idInfo++);
+                                        Selection selection = new Selection(this.listEmails[i], rectEmail, Selection.Type.Email, idInfo++);
                                         this.selections.Add(selection);
 
                                         // The next item starts after the inflated width plus 6 px.
-                                        pos.X += rectName.Width + 6;
+                                        pos.X += rectEmail.Width + itemSpace;
                                 }
 
                                 // Each email or phone block takes 50 px, whether it has one row or
@@ -1275,7 +1275,7 @@ namespace Contact
 
                                         SizeF size = grx.MeasureString(this.listPhones[i], fnt);
                                         Rectangle rectPhone = new Rectangle(pos.X, pos.Y, (int)size.Width, (int)size.Height);
-                                        rectPhone.Inflate(2, 2);
+                                        rectPhone.Inflate(selExtend, selExtend);
                                         if (rectPhone.X + rectPhone.Width > sizeView.Width)
                                         {
                                                 sizeView.Width = rectPhone.X + rectPhone.Width;
@@ -1290,7 +1290,7 @@ namespace Contact
                                         Selection selection = new Selection(this.listPhones[i], rectPhone, Selection.Type.Phone, idInfo++);
                                         this.selections.Add(selection);
 
-                                        pos.X += rectPhone.Width + 6;
+                                        pos.X += rectPhone.Width + itemSpace;
                                 }
 
                                 posIni.Y += 50;
@@ -1335,7 +1335,7 @@ namespace Contact
 
                                 grx.DrawString(contact.Address, fnt, brs, pos);
                                 Rectangle rectInfoAddress = new Rectangle(pos.X, pos.Y, (int)sizeText.Width, (int)sizeText.Height);
-                                rectInfoAddress.Inflate(2, 2);
+                                rectInfoAddress.Inflate(selExtend, selExtend);
                                 if (rectInfoAddress.X + rectInfoAddress.Width > sizeView.Width)
                                 {
                                         sizeView.Width = rectInfoAddress.X + rectInfoAddress.Width;
@@ -1397,7 +1397,7 @@ namespace Contact
 
                                 grx.DrawString(contact.Note, fnt, brs, pos);
                                 Rectangle rectInfoNote = new Rectangle(pos.X, pos.Y, (int)size.Width, (int)size.Height);
-                                rectInfoNote.Inflate(2, 2);
+                                rectInfoNote.Inflate(selExtend, selExtend);
                                 if (rectInfoNote.X + rectInfoNote.Width > sizeView.Width)
                                 {
                                         sizeView.Width = rectInfoNote.X + rectInfoNote.Width;
@@ -1472,7 +1472,7 @@ namespace Contact
 
                                         SizeF sizeField = grx.MeasureString(field, fnt);
                                         Rectangle rectField = new Rectangle(pos.X, pos.Y, (int)sizeField.Width, (int)sizeField.Height);
-                                        rectField.Inflate(2, 2);
+                                        rectField.Inflate(selExtend, selExtend);
                                         if (rectField.X + rectField.Width > sizeView.Width)
                                         {
                                                 sizeView.Width = rectField.X + rectField.Width;
@@ -1489,7 +1489,7 @@ namespace Contact
 
                                         SizeF sizeVal = grx.MeasureString(value, fnt);
                                         Rectangle rectVal = new Rectangle(posRest.X, posRest.Y, (int)sizeVal.Width, (int)sizeVal.Height);
-                                        rectVal.Inflate(2, 2);
+                                        rectVal.Inflate(selExtend, selExtend);
                                         if (rectVal.X + rectVal.Width > sizeView.Width)
                                         {
                                                 sizeView.Width = rectVal.X + rectVal.Width;
