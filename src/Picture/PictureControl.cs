@@ -349,12 +349,12 @@ namespace Picture
             // 400, Height 200, FinalWidth 100 gives center X 150, side 130, left square at (10,
             // 35), leaving 10 px on each side. When the strip is 20 px or narrower, the square has
             // no area and cannot be clicked.
-            int get_center_size = centerRect.X - 20;
+            int sideSize = centerRect.X - 20;
 
-            leftRect.X = (centerRect.X - get_center_size) / 2;
-            leftRect.Y = (Height - get_center_size) / 2;
-            leftRect.Width = get_center_size;
-            leftRect.Height = get_center_size;
+            leftRect.X = (centerRect.X - sideSize) / 2;
+            leftRect.Y = (Height - sideSize) / 2;
+            leftRect.Width = sideSize;
+            leftRect.Height = sideSize;
 
             return leftRect;
         }
@@ -375,14 +375,14 @@ namespace Picture
         {
             Rectangle rightRect = new Rectangle(0, 0, 0, 0);
             Rectangle centerRect = GetCenterImageRect();
-            int get_center_size = centerRect.X - 20;
+            int sideSize = centerRect.X - 20;
 
             // Mirror of the left square across the center. With the same numbers, X = 10 + 250 =
             // 260, so the square ends 10 px before the right edge.
-            rightRect.X = ((centerRect.X - get_center_size) / 2) + (centerRect.X + centerRect.Width);
-            rightRect.Y = (Height - get_center_size) / 2;
-            rightRect.Width = get_center_size;
-            rightRect.Height = get_center_size;
+            rightRect.X = ((centerRect.X - sideSize) / 2) + (centerRect.X + centerRect.Width);
+            rightRect.Y = (Height - sideSize) / 2;
+            rightRect.Width = sideSize;
+            rightRect.Height = sideSize;
 
             return rightRect;
         }
