@@ -98,7 +98,7 @@ namespace Rentafen
                                 // parse data file
                                 list = ParseImportFile(tempPath);
                                 try { File.Delete(tempPath); }
-                                catch (Exception e) { string s = e.Message; }
+                                catch (Exception) { }
                             }
                             memStream.Close();
                         }
@@ -107,7 +107,7 @@ namespace Rentafen
                 }
             }
             try { File.Delete(tempPath); }
-            catch (Exception e) { string s = e.Message; }
+            catch (Exception) { }
             return(list);
         }
 
@@ -168,12 +168,12 @@ namespace Rentafen
                                 Trace.WriteLine("READ: " + contact.Hash);
                             }
 
-                            XmlReader y = xReader.ReadSubtree();
-                            if (y != null)
+                            XmlReader subTreeReader = xReader.ReadSubtree();
+                            if (subTreeReader != null)
                             {
-                                while (y.Read())
+                                while (subTreeReader.Read())
                                 {
-                                    if (y.NodeType == XmlNodeType.Element)
+                                    if (subTreeReader.NodeType == XmlNodeType.Element)
                                     {
                                         if (String.Compare(xReader.LocalName, "FIELD", true) == 0)
                                         {
@@ -221,9 +221,8 @@ namespace Rentafen
                     }
                     xReader.Close();
                 }
-                catch (Exception e)
+                catch (Exception)
                 {
-                    string msg = e.Message;
                     if (xReader != null)
                         xReader.Close();
                 }
@@ -272,7 +271,7 @@ namespace Rentafen
                             writer.WriteStartElement("CONTACT");
                                                         
                             writer.WriteStartAttribute("id");
-                            writer.WriteValue((long)contactNo++);
+                            writer.WriteValue(contactNo++);
                             writer.WriteEndAttribute();
                             
                             writer.WriteStartAttribute("first");
@@ -401,12 +400,11 @@ namespace Rentafen
                 }
                 catch (Exception e) 
                 { 
-                    string msg = e.Message; 
-                    MessageBox.Show(msg, "Rentafen", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    MessageBox.Show(e.Message, "Rentafen", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
             }
             try { File.Delete(tempPath); }
-            catch (Exception e) { string s = e.Message; }
+            catch (Exception) { }
         }
 
         private byte[] GetFileData(string filepath)
@@ -424,9 +422,8 @@ namespace Rentafen
                     file.Close();
                 }
             }
-            catch (Exception e)
+            catch (Exception)
             { 
-                string msg = e.Message; 
             }
 
             return(data);
