@@ -181,14 +181,13 @@ namespace Rentafen
         {
             bool ret = false;
 
-            string filename = "database.bac";
+            string backupname = "database.bac";
             string fullname = "database.xml";
-            string backupname = workDirectory;
 
-            if (backupname.Length > 0)
+            if (workDirectory.Length > 0)
             {
                 fullname = workDirectory + "\\" + fullname;
-                filename = workDirectory + "\\" + filename;
+                backupname = workDirectory + "\\" + backupname;
             }
             else
                 fullname = "database.xml";
@@ -199,10 +198,10 @@ namespace Rentafen
                 {
                     try
                     {
-                        if (File.Exists(filename))
-                            File.Delete(filename);
+                        if (File.Exists(backupname))
+                            File.Delete(backupname);
 
-                        File.Move(fullname, filename);
+                        File.Move(fullname, backupname);
                     }
                     catch (Exception)
                     {

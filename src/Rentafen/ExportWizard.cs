@@ -286,9 +286,9 @@ namespace Rentafen
                     if (String.Compare(names[i].Name, names[i + 1].Name) > 0)
                     {
                         // Moving the item one step right is the same as swapping neighbours.
-                        ContactList light = names[i];
+                        ContactList item = names[i];
                         names.RemoveAt(i);
-                        names.Insert(i + 1, light);
+                        names.Insert(i + 1, item);
                         toSort = true;
                     }
                 }

@@ -243,9 +243,9 @@ namespace Rentafen
 
 			Contact.ContactInfo info = new Contact.ContactInfo();
 			contact.GetContactInfo(ref info);
-			string tm = info.FirstName + " " + info.LastName;
-			if (tm.Trim().Length > 0)
-				dialogFileSave.FileName = tm;
+			string name = info.FirstName + " " + info.LastName;
+			if (name.Trim().Length > 0)
+				dialogFileSave.FileName = name;
 			else
 				dialogFileSave.FileName = "picture";
 

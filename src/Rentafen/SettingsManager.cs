@@ -205,11 +205,11 @@ namespace Rentafen
         {
             bool bool_retval = true;
             bool bOperationSucceded = false;
-            bool bError = false;
+            bool russian = false;
             RegistryKey SoftwareRegKey = Registry.CurrentUser.OpenSubKey("SOFTWARE", true);
             if (string.Compare(language, "RUSSIAN", true) == 0)
             {
-                bError = true;
+                russian = true;
             }
             if (SoftwareRegKey != null)
             {
@@ -269,7 +269,7 @@ namespace Rentafen
             }
             if (bool_retval == false)
             {
-                if (bError)
+                if (russian)
                 {
                     MessageBox.Show("Произошла ошибка при попытке открыть системный реестр. Убедитесь, что у вас есть права для открытия системного реестра.",
                         "Rentafen", MessageBoxButtons.OK, MessageBoxIcon.Stop);
