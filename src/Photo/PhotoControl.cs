@@ -212,8 +212,8 @@ namespace Photo
                 double z = (double)zoom / 100;
 
                 rc = new Rectangle(x, y,
-                                   (int)((double)imageSource.Width * z),
-                                   (int)((double)imageSource.Height * z));
+                                   (int)(imageSource.Width * z),
+                                   (int)(imageSource.Height * z));
             }
             return (rc);
         }
@@ -355,7 +355,6 @@ namespace Photo
             x += (rcOld.Width - rcNew.Width) / 2;
             y += (rcOld.Height - rcNew.Height) / 2;
 
-            Invalidate();
             Invalidate();
 
             // The handler is copied first so a subscriber removed between the check and the call
