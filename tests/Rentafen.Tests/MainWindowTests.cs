@@ -12,12 +12,12 @@ using Xunit;
 namespace Rentafen.Tests
 {
     /// <summary>
-    /// One test for each job, run from the main window the way a user runs it
+    /// The main window's commands, run the way a user runs them
     /// </summary>
-    public class JobTests : ProgramTest
+    public class MainWindowTests : ProgramTest
     {
         [Fact]
-        public void J1_StartListsContactsAndKeepsWindowSettings()
+        public void StartListsContactsAndKeepsWindowSettings()
         {
             SaveDatabase(NewInfo("Ann", "Lee", true, "a@x|"), NewInfo("Bea", "Moe", false, "", "123|", "Main St"));
             SetSetting("x", 30);
@@ -40,7 +40,7 @@ namespace Rentafen.Tests
         }
 
         [Fact]
-        public void J1_ASecondStartExitsAtOnce()
+        public void ASecondStartExitsAtOnce()
         {
             ProcessStartInfo start = new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Rentafen.exe") + "\"");
             start.UseShellExecute = false;
@@ -61,7 +61,7 @@ namespace Rentafen.Tests
         }
 
         [Fact]
-        public void J2_SelectedContactShowsItsCard()
+        public void SelectedContactShowsItsCard()
         {
             MakePicture(Path.Combine(Photos, "p.jpg"), 100, 100, Color.Red);
             ContactInfo info = NewInfo("Ann", "Lee", false, "a@x|", "123|", "Main St", "p.jpg");
@@ -85,7 +85,7 @@ namespace Rentafen.Tests
         }
 
         [Fact]
-        public void J3_SelectAllOnCardThenCopy()
+        public void SelectAllOnCardThenCopy()
         {
             SaveDatabase(NewInfo("Ann", "Lee", true, "a@x|b@y|", "123|"));
             Form1 form = Start();
@@ -103,7 +103,7 @@ namespace Rentafen.Tests
         }
 
         [Fact]
-        public void J4_NewContactIsSavedAndComesBack()
+        public void NewContactIsSavedAndComesBack()
         {
             Form1 form = Start();
             Func<bool> done = Answer(() =>
@@ -136,7 +136,7 @@ namespace Rentafen.Tests
         }
 
         [Fact]
-        public void J5_EditReplacesTheContact()
+        public void EditReplacesTheContact()
         {
             SaveDatabase(NewInfo("Bob", "Moe"), NewInfo("Ann", "Lee", false, "", "", "", "picture2.png"));
             Form1 form = Start();
@@ -164,7 +164,7 @@ namespace Rentafen.Tests
         }
 
         [Fact]
-        public void J6_DeleteRemovesTheContactAndItsPhoto()
+        public void DeleteRemovesTheContactAndItsPhoto()
         {
             MakePicture(Path.Combine(Photos, "p.jpg"), 100, 100, Color.Red);
             SaveDatabase(NewInfo("Ann", "Lee", true, "", "", "", "p.jpg"), NewInfo("Bob", "Moe"));
@@ -178,7 +178,7 @@ namespace Rentafen.Tests
         }
 
         [Fact]
-        public void J7_UnlicensedKeepsEightContacts()
+        public void UnlicensedKeepsEightContacts()
         {
             SaveDatabase(Enumerable.Range(0, 9).Select(i => NewInfo("Name" + i, "Last")).ToArray());
             Form1 form = Start();
@@ -201,7 +201,7 @@ namespace Rentafen.Tests
         }
 
         [Fact]
-        public void J8_LicenseKeyDialogRefusesAWrongKey()
+        public void LicenseKeyDialogRefusesAWrongKey()
         {
             Form1 form = Start();
             string number = null;
@@ -226,7 +226,7 @@ namespace Rentafen.Tests
         }
 
         [Fact]
-        public void J9_SaveContactAsPicture()
+        public void SaveContactAsPicture()
         {
             SaveDatabase(NewInfo("Ann", "Lee", true, "a@x|"));
             SetSetting("fileformat", "1");
@@ -278,7 +278,7 @@ namespace Rentafen.Tests
         }
 
         [Fact]
-        public void J10_ExportWritesTheCheckedContacts()
+        public void ExportWritesTheCheckedContacts()
         {
             SaveDatabase(NewInfo("Ann", "Lee"), NewInfo("Bob", "Moe"));
             Form1 form = Start();
@@ -310,7 +310,7 @@ namespace Rentafen.Tests
         }
 
         [Fact]
-        public void J11_ImportFromTheCommandLine()
+        public void ImportFromTheCommandLine()
         {
             MakePicture(Path.Combine(Photos, "p.jpg"), 100, 100, Color.Red);
             ContactInfo info = NewInfo("Ann", "Lee", true, "", "", "", "p.jpg");
@@ -338,7 +338,7 @@ namespace Rentafen.Tests
         }
 
         [Fact]
-        public void J12_RussianIsRememberedAndReachesTheDialogs()
+        public void RussianIsRememberedAndReachesTheDialogs()
         {
             Form1 form = Start();
             Click(form, "OnLanguage", Get(form, "menuRussian"));
@@ -362,7 +362,7 @@ namespace Rentafen.Tests
         }
 
         [Fact]
-        public void J13_SortByLastNameDescending()
+        public void SortByLastNameDescending()
         {
             SaveDatabase(NewInfo("Ann", "Zed"), NewInfo("Cid", "Xu"), NewInfo("Bob", "Young"));
             Form1 form = Start();
