@@ -970,13 +970,13 @@ namespace Rentafen
 			return hash;
 		}
 		/// <summary>
-		/// The fingerprint text c is built in a fixed order: picture file name, e-mails, phones,
+		/// The fingerprint text is built in a fixed order: picture file name, e-mails, phones,
 		/// address, note, each custom field's name then value, then first, middle and last name,
 		/// then Male.ToString() ("True" or "False"). Reordering any step changes every stored hash.
 		/// </summary>
 		private void OnAddClick(object sender, EventArgs e) {
 			bool ok;
-			string c = "", val = "";
+			string fingerprint = "", val = "";
 			//
 			ok = true;
 			// An edited contact keeps its Id; a new one starts at 0.
@@ -994,7 +994,7 @@ namespace Rentafen
 			else {
 				contact.Picture = Path.GetFileName(picture.Path);
 			}
-			c += contact.Picture;
+			fingerprint += contact.Picture;
 			//
 			val = "";
 			for (int i = 0; i < listEmails.Items.Count; i++) {
@@ -1003,35 +1003,35 @@ namespace Rentafen
 			// Each entry is followed by '|', so two e-mails are stored as "a@x|b@y|". The trailing
 			// separator makes Split yield an empty last element, which OnLoad skips.
 			contact.Email = val;
-			c += contact.Email;
+			fingerprint += contact.Email;
 			//
 			val = "";
 			for (int i = 0; i < listNumbers.Items.Count; i++) {
 				val += (string) listNumbers.Items[i] + "|";				
 			}
 			contact.Phone = val;
-			c += contact.Phone;
+			fingerprint += contact.Phone;
 			//
 			val = textAddress.Text;
 			// Only leading spaces are removed; trailing spaces and line breaks are kept.
 			while (val.Length > 0 && val[0] == ' ')
 				val = val.Remove(0, 1);
 			contact.Address = val;
-			c += contact.Address;
+			fingerprint += contact.Address;
 			//
 			val = textNote.Text;
 			while (val.Length > 0 && val[0] == ' ')
 				val = val.Remove(0, 1);
 			contact.Note = val;
-			c += contact.Note;
+			fingerprint += contact.Note;
 			//
 			for (int i = 0; i < listFields.Items.Count; i++) {
 				ListViewItem item = listFields.Items[i];
 				if (item != null) {
 					// SubItems[0] is the item's Text, the field name; SubItems[1] is the value.
 					contact.AddField(item.SubItems[0].Text, item.SubItems[1].Text);
-					c += item.SubItems[0].Text;
-					c += item.SubItems[1].Text;
+					fingerprint += item.SubItems[0].Text;
+					fingerprint += item.SubItems[1].Text;
 				}
 			}
 			//
@@ -1082,12 +1082,12 @@ namespace Rentafen
 					contact.LastName = val + contact.LastName;
 				}
 				//
-				c += contact.FirstName;
-				c += contact.MiddleName;
-				c += contact.LastName;
-				c += contact.Male.ToString();
+				fingerprint += contact.FirstName;
+				fingerprint += contact.MiddleName;
+				fingerprint += contact.LastName;
+				fingerprint += contact.Male.ToString();
 				//
-				contact.Hash = Hash(c);
+				contact.Hash = Hash(fingerprint);
 				Trace.WriteLine("HASH: " + contact.Hash);
 				//
 				DialogResult = DialogResult.OK;
