@@ -97,8 +97,6 @@ namespace Rentafen
 
                                 // parse data file
                                 list = ParseImportFile(tempPath);
-                                try { File.Delete(tempPath); }
-                                catch (Exception) { }
                             }
                             memStream.Close();
                         }
